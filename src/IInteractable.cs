@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything the player can interact with.
+/// </summary>
+public interface IInteractable
+{
+    void Interact();
+}

@@ -1,0 +1,36 @@
+// Stand-in for Unity's Bounds (engine math): axis-aligned box given by center and size.
+namespace UnityEngine
+{
+    public struct Bounds
+    {
+        Vector3 _center, _extents;
+
+        public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
+
+        public Vector3 center { get => _center; set => _center = value; }
+        public Vector3 size { get => _extents * 2f; set => _extents = value * 0.5f; }
+        public Vector3 extents { get => _extents; set => _extents = value; }
+        public Vector3 min => _center - _extents;
+        public Vector3 max => _center + _extents;
+
+        public void Encapsulate(Vector3 point)
+        {
+            Vector3 lo = min, hi = max;
+            for (int i = 0; i < 3; i++) { lo[i] = Mathf.Min(lo[i], point[i]); hi[i] = Mathf.Max(hi[i], point[i]); }
+            _center = (lo + hi) * 0.5f;
+            _extents = (hi - lo) * 0.5f;
+        }
+
+        public bool Intersects(Bounds o)
+        {
+            Vector3 a = min, b = max, c = o.min, d = o.max;
+            return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
+        }
+
+        public bool Contains(Vector3 p)
+        {
+            Vector3 a = min, b = max;
+            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
+        }
+    }
+}

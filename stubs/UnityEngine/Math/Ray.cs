@@ -1,0 +1,14 @@
+// Stand-in for Unity's Ray (engine math): origin plus normalized direction.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 _origin, _direction;
+
+        public Ray(Vector3 origin, Vector3 direction) { _origin = origin; _direction = direction.normalized; }
+
+        public Vector3 origin { get => _origin; set => _origin = value; }
+        public Vector3 direction { get => _direction; set => _direction = value.normalized; }
+        public Vector3 GetPoint(float distance) => _origin + _direction * distance;
+    }
+}
