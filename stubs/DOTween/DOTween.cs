@@ -109,37 +109,43 @@ namespace DG.Tweening
         public static Tweener DOShakeScale(this Transform t, float duration, float strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
             => t.DOShakeScale(duration, Vector3.one * strength, vibrato, randomness, fadeOut);
 
-        // Jumps to a new direction `vibrato` times a second, each roughly opposite the last, turned by up to `randomness` degrees.
+        // Shakes through vibrato * duration points (at least 2), each roughly opposite the last, turned by up to `randomness` degrees.
         public static Tweener DOShakeScale(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
         {
-            var s = t.localScale;
-            var steps = Math.Max(1, (int)MathF.Round(vibrato * duration));
-            var step = -1;
+            var n = Math.Max(2, (int)(vibrato * duration));
+            var r = randomness;
             var dir = Quaternion.Euler(UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f), 0) * Vector3.up;
-            return TweenManager.Add(t, duration, p =>
+            var offsets = new Vector3[n];
+            for (var i = 0; i < n - 1; i++)
             {
-                if (p >= 1f) { t.localScale = s; return; }
-                var k = (int)(p * steps);
-                if (k != step)
-                {
-                    step = k;
-                    var r = randomness;
-                    dir = Quaternion.Euler(UnityEngine.Random.Range(-r, r), UnityEngine.Random.Range(-r, r), UnityEngine.Random.Range(-r, r)) * (dir * -1f);
-                }
-                var f = fadeOut ? 1f - p : 1f;
-                t.localScale = s + new Vector3(strength.x * dir.x, strength.y * dir.y, strength.z * dir.z) * f;
-            });
+                offsets[i] = new Vector3(strength.x * dir.x, strength.y * dir.y, strength.z * dir.z) * (fadeOut ? 1f - (float)i / n : 1f);
+                dir = Quaternion.Euler(UnityEngine.Random.Range(-r, r), UnityEngine.Random.Range(-r, r), UnityEngine.Random.Range(-r, r)) * (dir * -1f);
+            }
+            return ScaleThrough(t, duration, offsets);
         }
 
-        // Swings `vibrato` half-waves toward the punch and back, the backswing scaled by elasticity, fading to the start value.
+        // Swings toward the punch and back vibrato * duration times (at least 2), the backswings scaled by elasticity, decaying to the start value.
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        {
+            var n = Math.Max(2, (int)(vibrato * duration));
+            var offsets = new Vector3[n];
+            for (var i = 0; i < n - 1; i++)
+            {
+                var a = 1f - (float)i / n;
+                offsets[i] = punch * (i % 2 == 0 ? a : -a * elasticity);
+            }
+            return ScaleThrough(t, duration, offsets);
+        }
+
+        // Moves the scale from its start value through the offsets, equal time each, linearly; the last offset is zero.
+        static Tweener ScaleThrough(Transform t, float duration, Vector3[] offsets)
         {
             var s = t.localScale;
             return TweenManager.Add(t, duration, p =>
             {
-                var w = MathF.Sin(p * vibrato * MathF.PI) * (1f - p);
-                if (w < 0) w *= elasticity;
-                t.localScale = p >= 1f ? s : s + punch * w;
+                var x = p * offsets.Length;
+                var i = Math.Min((int)x, offsets.Length - 1);
+                t.localScale = s + Vector3.Lerp(i == 0 ? Vector3.zero : offsets[i - 1], offsets[i], x - i);
             });
         }
 

@@ -35,7 +35,7 @@ namespace UnityEngine
         {
             List<MonoBehaviour> starting;
             while ((starting = Running().Where(mb => !mb.Started && mb.OnEnableCalled && !mb.IsDestroyed).ToList()).Count > 0)
-                foreach (var mb in starting)
+                foreach (var mb in starting.Where(mb => mb.OnEnableCalled && !mb.IsDestroyed))
                 {
                     mb.Started = true;
                     Lifecycle.Send(mb, "Start");

@@ -128,6 +128,7 @@ namespace UnityEngine
         public CollisionDetectionMode collisionDetectionMode { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        const float GroundFriction = 6f;
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -154,8 +155,10 @@ namespace UnityEngine
             float bottom = colliders.Length > 0 ? colliders.Min(c => c.bounds.min.y) : transform.position.y;
             if (bottom < 0f)
             {
+                // On the ground: the fall stops and ground friction slows the slide to a stop.
                 transform.position += new Vector3(0, -bottom, 0);
-                velocity = Vector3.zero;
+                var slide = new Vector3(velocity.x, 0, velocity.z);
+                velocity = Vector3.MoveTowards(slide, Vector3.zero, GroundFriction * Time.fixedDeltaTime);
                 angularVelocity = Vector3.zero;
             }
         }

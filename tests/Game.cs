@@ -1,0 +1,34 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>Runs the example program in its own process with a command script and returns what it prints.</summary>
+public static class Game
+{
+    public static string Run(string script)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(System.AppContext.BaseDirectory, "Example.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        using var process = Process.Start(start);
+        process.StandardInput.Write(script.Replace("\n    ", "\n").Trim() + "\n");
+        process.StandardInput.Close();
+        var output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+        process.WaitForExit();
+        Assert.True(process.ExitCode == 0, output);
+        return output;
+    }
+
+    /// <summary>The lines printed by the n-th `show` of the script (0-based).</summary>
+    public static string[] Show(string output, int n) =>
+        output.Split("> show").Skip(n + 1).First().Split("\n> ")[0].Split('\n');
+
+    /// <summary>The line of `show` that names the object.</summary>
+    public static string Line(string[] show, string objectName) =>
+        show.FirstOrDefault(l => l.TrimStart().StartsWith(objectName + " ")) ?? "";
+}
