@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0 || f.IsDefined(typeof(SerializeField), false))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false))
                         && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                         yield return f;
         }
