@@ -6,6 +6,7 @@
 //   call OBJECT METHOD [ARGS]       a public method of a component of OBJECT (or of the GameObject),
 //                                   e.g. call IgniteAllButton IgniteAll, call SensitivitySlider set_value 2.5;
 //                                   OBJECT is a name or a path suffix like CakesGrid/InventoryItemSlot(Clone);
+//                                   METHOD may be Type.Method to pick one component, e.g. DestroyItDestructibleWrapper.ApplyDamage;
 //                                   a PointerEventData parameter is filled in; a returned value is printed
 //   event NAME                      a Doozy game event, as a UI button sends it, e.g. event ShowIngameMenuId
 //   show [OBJECT]                   the active hierarchy and what is on screen (see Show.cs)
@@ -111,7 +112,11 @@ public static class Program
     static void Call(string objectName, string methodName, string[] args)
     {
         var go = FindObject(objectName);
-        var targets = go.GetComponents<Component>().Cast<object>().Append(go);
+        // "Type.Method" picks the component of that type when several have the method.
+        var dot = methodName.LastIndexOf('.');
+        var typeName = dot > 0 ? methodName.Substring(0, dot) : null;
+        methodName = methodName.Substring(dot + 1);
+        var targets = go.GetComponents<Component>().Cast<object>().Append(go).Where(c => typeName == null || c.GetType().Name == typeName);
         foreach (var target in targets)
             foreach (var method in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName))
             {

@@ -35,15 +35,26 @@ public static partial class SceneBuilder
         BuildCrate(scene, 5, 0, 3);
         BuildLightSensor(scene, -5, 0, 0);
 
+        // Its OnInteract holds the scene's persistent call: the lever lights the afterburner.
         var interactable = Obj("Interactable", scene, -6, 0, 9);
         Box(interactable, 0.3f, 1f, 0.3f, 0.5f);
         Mesh(interactable, "Lever");
-        Add<Interactable>(interactable).Name = "Lever";
+        var lever = Add<Interactable>(interactable);
+        lever.Name = "Lever";
 
-        var afterburner = Obj("Afterburner", scene, 3, 0, 12);
-        Mesh(Obj("Nozzle", afterburner, 0, 0.5f, 0), "Nozzle");
-        Particles(Obj("AfterburnerFlame", afterburner, 0, 0.5f, 0.3f), true, 1f, 0.3f);
-        Set(Add<Afterburner>(afterburner), "AfterburnerSound", "afterburner_loop");
+        var afterburnerGo = Obj("Afterburner", scene, 3, 0, 12);
+        Mesh(Obj("Nozzle", afterburnerGo, 0, 0.5f, 0), "Nozzle");
+        Particles(Obj("AfterburnerFlame", afterburnerGo, 0, 0.5f, 0.3f), true, 1f, 0.3f);
+        var afterburner = Add<Afterburner>(afterburnerGo);
+        Set(afterburner, "AfterburnerSound", "afterburner_loop");
+        lever.OnInteract.AddListener(afterburner.Ignite);
+
+        // An old-style explosion, inactive until something activates it (its Start explodes), halfway
+        // between the Box and the Crate so that it reaches both.
+        var oldExplosion = Obj("OldExplosion", scene, 1.25f, 0.5f, 2.75f);
+        oldExplosion.SetActive(false);
+        Add<ExplosionPhysicsForceEffect>(oldExplosion);
+        Set(Add<Explosion>(oldExplosion), "ExplosionSound", "explosion");
 
         BuildCar(scene, 7, 0, 10);
 
@@ -169,7 +180,7 @@ public static partial class SceneBuilder
 
         var destructible = Add<Destructible>(crate);
         destructible.totalHitPoints = destructible.currentHitPoints = 1000f;
-        Add<DestroyItDestructibleWrapper>(crate);
+        Set(Add<DestroyItDestructibleWrapper>(crate), "_ignoreDamageUnder", 1f);
         var flammable = Add<FlammableBehavior>(crate);
         Set(flammable, "_flammableThreshold", 500f);
         Set(flammable, "_flammableCooldownPerSecond", 500f);

@@ -1,6 +1,6 @@
 // Prints what is on screen: one line per active GameObject ("Name (x, y, z)" world position, then
 // " | Type state" per component, " (disabled)" for a disabled behaviour), then the cursor, input
-// context, sounds playing, screen, quality, mixer, analytics, opened URLs, skybox and time.
+// context, sounds playing, screen, quality, mixer, settings, analytics, opened URLs, skybox and time.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -27,6 +27,7 @@ public static class Show
         Console.WriteLine($"screen: {resolution.width}x{resolution.height} fullscreen={Screen.fullScreenMode}");
         Console.WriteLine("quality: " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
         Console.WriteLine("mixer: " + SceneBuilder.Mixer);
+        Console.WriteLine($"settings: look={Value(GlobalSettings.LookSensitivity)} motionBlur={Lower(GlobalSettings.MotionBlurEnabled)} volume={Value(GlobalSettings.MasterVolume)}");
         Console.WriteLine("analytics: " + string.Join("; ", Analytics.Sent.Select(e =>
             e.Name + "(" + string.Join(", ", e.Parameters.Select(p => p.Key + "=" + p.Value)) + ")")));
         Console.WriteLine("urls: " + string.Join(" ", Application.OpenedUrls));
