@@ -31,7 +31,7 @@ public static partial class SceneBuilder
         BuildProp("Box", fireworks, -2.5f, 0, 2.5f, 0.5f, 2f, "Wood", true);
         BuildProp("HeavyBox", fireworks, -3.5f, 0, 2f, 0.8f, 50f, "Metal", false);
 
-        BuildPropaneTank(scene, 3, 0, 3);
+        BuildPropaneTank(fireworks, 3, 0, 3);
         BuildCrate(scene, 5, 0, 3);
         BuildLightSensor(scene, -5, 0, 0);
 

@@ -15,6 +15,8 @@ public static class Game
             RedirectStandardError = true,
             UseShellExecute = false,
         };
+        // The game formats numbers in the machine's culture; the tests read them with a decimal point.
+        start.Environment["DOTNET_SYSTEM_GLOBALIZATION_INVARIANT"] = "1";
         using var process = Process.Start(start);
         process.StandardInput.Write(script.Replace("\n    ", "\n").Trim() + "\n");
         process.StandardInput.Close();

@@ -140,6 +140,6 @@ public class InventoryTests
         Assert.Contains("playing", After(after, "Cake(Clone)", "Fountain"));
 
         // The lit copy burns out and is destroyed; the frozen one stays.
-        Assert.Single(Game.Show(output, 4).Where(l => l.TrimStart().StartsWith("Cake(Clone) (")));
+        Assert.Single(Game.Show(output, 4), l => l.TrimStart().StartsWith("Cake(Clone) ("));
     }
 }

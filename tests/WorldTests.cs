@@ -49,10 +49,10 @@ public class WorldTests
         Assert.Contains("  explosion global", exploded);
         Assert.Equal("", Game.Line(Game.Show(output, 3), "PropaneTank"));
 
-        // Lit far past the threshold, as Ignite-all would: explodes where it stands, or 1 in 5 flies.
+        // Lit far past the threshold by Ignite-all: explodes where it stands, or 1 in 5 flies.
         output = Game.Run(@"
             run 1
-            call PropaneTank Ignite 1000
+            call IgniteAllButton IgniteAll
             run 25
             show
             run 250
