@@ -19,13 +19,15 @@ public class IgniteTests
     [Fact]
     public void LookingAtACakeOutlinesItsRenderersAndShowsItsName()
     {
-        // Lit first, so the cake's particle effects are active while it is looked at.
+        // Torched first, so the cake's particle effects are active while it is looked at.
         var output = Game.Run(@"
             run 1
-            call IgniteAllButton IgniteAll
-            run 55
             set <Mouse>/delta 0 -25
-            run 2
+            run 1
+            press <Mouse>/leftButton
+            run 6
+            release <Mouse>/leftButton
+            run 52
             show
             set <Mouse>/delta 0 40
             run 2
