@@ -39,7 +39,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
         internal void SetEnabledSilently(bool value) => _enabled = value;
     }
 
@@ -48,8 +47,6 @@ namespace UnityEngine
         internal bool Awoken, Started, OnEnableCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
-        public void StopAllCoroutines() => Coroutines.StopAll(this);
     }
 
     /// <summary>Finds and calls message methods, most derived declaration only.</summary>

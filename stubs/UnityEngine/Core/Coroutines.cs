@@ -58,11 +58,6 @@ namespace UnityEngine
             Active.Remove(co);
         }
 
-        internal static void StopAll(MonoBehaviour owner)
-        {
-            foreach (var co in Active.Where(c => c.Owner == (object)owner).ToList()) Stop(co);
-        }
-
         internal static void Step()
         {
             foreach (var co in Active.ToList())

@@ -20,7 +20,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => Children[index];
         public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();
         public Transform Find(string n) => Children.FirstOrDefault(c => c.name == n);
-        public int GetSiblingIndex() => _parent is null ? 0 : _parent.Children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (_parent is null) return;
@@ -80,7 +79,6 @@ namespace UnityEngine
             var unrotated = Quaternion.Inverse(localRotation) * inParent;
             return new Vector3(unrotated.x / localScale.x, unrotated.y / localScale.y, unrotated.z / localScale.z);
         }
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
         internal List<Delegate> Calls => _calls ??= new List<Delegate>();
 
         internal Delegate[] Snapshot() => _calls == null ? Array.Empty<Delegate>() : _calls.ToArray();
-
-        public void RemoveAllListeners() => _calls?.Clear();
     }
 
     [Serializable]

@@ -78,17 +78,6 @@ namespace UnityEngine
             return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            double d = Dot(a, b);
-            if (d < 0) { d = -d; b = new Quaternion(-b.x, -b.y, -b.z, -b.w); }
-            if (d > 0.9995) return Lerp(a, b, t);
-            double th = Math.Acos(d), s = Math.Sin(th);
-            float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).normalized;
-        }
-
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
             Vector3 f = from.normalized, t = to.normalized;
@@ -101,43 +90,6 @@ namespace UnityEngine
             }
             var c = Vector3.Cross(f, t);
             return new Quaternion(c.x, c.y, c.z, 1 + d).normalized;
-        }
-
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-        {
-            var Z = forward.normalized;
-            if (Z.sqrMagnitude == 0) return identity;
-            var X = Vector3.Cross(upwards, Z);
-            if (X.sqrMagnitude < 1e-10f) return FromToRotation(Vector3.forward, Z);
-            X.Normalize();
-            var Y = Vector3.Cross(Z, X);
-            float m00 = X.x, m10 = X.y, m20 = X.z, m01 = Y.x, m11 = Y.y, m21 = Y.z, m02 = Z.x, m12 = Z.y, m22 = Z.z;
-            float tr = m00 + m11 + m22, s;
-            if (tr > 0)
-            {
-                s = (float)Math.Sqrt(tr + 1) * 2;
-                return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, s / 4).normalized;
-            }
-            if (m00 > m11 && m00 > m22)
-            {
-                s = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2;
-                return new Quaternion(s / 4, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s).normalized;
-            }
-            if (m11 > m22)
-            {
-                s = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2;
-                return new Quaternion((m01 + m10) / s, s / 4, (m12 + m21) / s, (m02 - m20) / s).normalized;
-            }
-            s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2;
-            return new Quaternion((m02 + m20) / s, (m12 + m21) / s, s / 4, (m10 - m01) / s).normalized;
-        }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            var d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 1f - 1e-6f ? 0f : (float)(Math.Acos(d) * 2 * (180.0 / Math.PI));
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(

@@ -25,7 +25,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
-        public Material sharedMaterial { get => material; set => material = value; }
         public override string Describe() => (enabled ? "" : "hidden ") + (material is null ? "" : $"material={material.name}");
     }
 
@@ -44,7 +43,6 @@ namespace UnityEngine
             set { while (_points.Count < value) _points.Add(Vector3.zero); if (_points.Count > value) _points.RemoveRange(value, _points.Count - value); }
         }
         public void SetPosition(int index, Vector3 position) => _points[index] = position;
-        public Vector3 GetPosition(int index) => _points[index];
         public void SetPositions(Vector3[] positions)
         {
             for (int i = 0; i < Mathf.Min(positions.Length, _points.Count); i++) _points[i] = positions[i];
@@ -83,8 +81,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => _colors[name] = value;
         public Color GetColor(string name) => _colors.TryGetValue(name, out var c) ? c : Color.white;
         public void SetTextureOffset(int nameID, Vector2 value) => _offsets[Shader.NameOf(nameID)] = value;
-        public void SetTextureOffset(string name, Vector2 value) => _offsets[name] = value;
-        public Vector2 GetTextureOffset(string name) => _offsets.TryGetValue(name, out var o) ? o : Vector2.zero;
         /// <summary>Stand-in only: the material's name and the values set on it.</summary>
         public string Describe() => name + string.Concat(_colors.Select(c => $" {c.Key}={c.Value}")) + string.Concat(_offsets.Select(o => $" {o.Key}.offset={o.Value}"));
     }
@@ -126,7 +122,6 @@ namespace UnityEngine
         bool Playing => _played ? _playing : playOnAwake;
         float EmitEnd => _loop ? float.PositiveInfinity : _start + _duration;
         public bool isPlaying => Playing && Time.time < EmitEnd;
-        public bool isEmitting => isPlaying && _emission;
 
         public bool IsAlive(bool withChildren = true) =>
             Time.time < (Playing && _emission ? Mathf.Max(_aliveUntil, EmitEnd + _lifetime) : _aliveUntil)
