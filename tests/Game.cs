@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -33,4 +34,14 @@ public static class Game
     /// <summary>The line of `show` that names the object.</summary>
     public static string Line(string[] show, string objectName) =>
         show.FirstOrDefault(l => l.TrimStart().StartsWith(objectName + " ")) ?? "";
+
+    /// <summary>The world position at the start of a show line: "Name (x, y, z) | ...".</summary>
+    public static float[] Pos(string line)
+    {
+        var start = line.IndexOf('(') + 1;
+        return line.Substring(start, line.IndexOf(')') - start).Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+    }
+
+    /// <summary>The "= value" lines that the script's calls printed, in order.</summary>
+    public static string[] Answers(string output) => output.Split('\n').Where(l => l.StartsWith("= ")).Select(l => l.Trim()).ToArray();
 }

@@ -5,17 +5,6 @@ using Xunit;
 
 public class IgniteTests
 {
-    // The world position printed at the start of a show line: "Name (x, y, z) | ...".
-    static float[] Pos(string line)
-    {
-        var start = line.IndexOf('(') + 1;
-        return line.Substring(start, line.IndexOf(')') - start).Split(',')
-            .Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-    }
-
-    static string[] Answers(string output) =>
-        output.Split('\n').Where(l => l.StartsWith("= ")).Select(l => l.Trim()).ToArray();
-
     [Fact]
     public void LookingAtACakeOutlinesItsRenderersAndShowsItsName()
     {
@@ -71,7 +60,7 @@ public class IgniteTests
             show
             run 10
             show");
-        Assert.Equal(new[] { "= false", "= true" }, Answers(output));
+        Assert.Equal(new[] { "= false", "= true" }, Game.Answers(output));
 
         var aimed = Game.Show(output, 0);
         Assert.Contains("text=\"Ignite\"", string.Join("\n", aimed));
@@ -82,14 +71,14 @@ public class IgniteTests
         Assert.Contains("playing", Game.Line(held, "TorchFlame"));
         Assert.Contains("torch_begin following Torch", text);
         Assert.Contains("torch_loop following Torch", text);
-        var tip = Pos(Game.Line(held, "IgnitionPoint"));
-        var fuse = Pos(Game.Line(held, "IgnitePosition"));
+        var tip = Game.Pos(Game.Line(held, "IgnitionPoint"));
+        var fuse = Game.Pos(Game.Line(held, "IgnitePosition"));
         Assert.True(Math.Abs(tip[1] - fuse[1]) < 0.1f && Math.Abs(tip[2] - fuse[2]) < 0.15f, string.Join(",", tip));
 
         var released = Game.Show(output, 2);
         text = string.Join("\n", released);
         Assert.Contains("stopped", Game.Line(released, "TorchFlame"));
-        Assert.Equal(Pos(Game.Line(released, "IgniteTool")), Pos(Game.Line(released, "Torch")));
+        Assert.Equal(Game.Pos(Game.Line(released, "IgniteTool")), Game.Pos(Game.Line(released, "Torch")));
         Assert.Contains("torch_end at", text);
         Assert.DoesNotContain("torch_loop", text);
 
@@ -99,7 +88,7 @@ public class IgniteTests
 
         var shrinking = Game.Show(output, 4);
         Assert.Contains("stopped dead", Game.Line(shrinking, "Fountain"));
-        Assert.InRange(Pos(Game.Line(shrinking, "Body"))[1], 0f, 0.13f);
+        Assert.InRange(Game.Pos(Game.Line(shrinking, "Body"))[1], 0f, 0.13f);
 
         var gone = Game.Show(output, 5);
         Assert.Equal("", Game.Line(gone, "CakeA"));
@@ -118,7 +107,7 @@ public class IgniteTests
             show FireworksManager
             run 200
             show FireworksManager");
-        Assert.Equal(new[] { "= true", "= true" }, Answers(output));
+        Assert.Equal(new[] { "= true", "= true" }, Game.Answers(output));
         var burning = Game.Show(output, 0);
         foreach (var cake in new[] { "CakeA", "CakeB" })
             Assert.Contains("playing alive", burning.SkipWhile(l => !l.Contains(cake + " ")).First(l => l.Contains("Fountain")));
@@ -154,7 +143,7 @@ public class IgniteTests
             call CakeA/Fuse get_IsIgnited
             run 190
             show FireworksManager");
-        Assert.Equal(new[] { "= false", "= true", "= true", "= false", "= false", "= true", "= false" }, Answers(output));
+        Assert.Equal(new[] { "= false", "= true", "= true", "= false", "= false", "= true", "= false" }, Game.Answers(output));
         Assert.Equal("", Game.Line(Game.Show(output, 0), "CakeA"));
     }
 }

@@ -4,17 +4,9 @@ using Xunit;
 
 public class WorldTests
 {
-    static float[] Pos(string line)
-    {
-        var start = line.IndexOf('(') + 1;
-        return line.Substring(start, line.IndexOf(')') - start).Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-    }
-
     static float Hp(string[] show) => float.Parse(Game.Line(show, "Crate").Split("hp=")[1].Split('/')[0], CultureInfo.InvariantCulture);
 
     static int Fires(string[] show, string prefab = "") => show.Count(l => l.TrimStart().StartsWith(prefab + "Fire(Clone) "));
-
-    static string[] Answers(string output) => output.Split('\n').Where(l => l.StartsWith("= ")).Select(l => l.Trim()).ToArray();
 
     [Fact]
     public void TorchedPropaneTankFliesOnItsThrusterThenExplodesAndIsDestroyed()
@@ -36,12 +28,12 @@ public class WorldTests
             show");
         var flying = Game.Show(output, 0);
         Assert.DoesNotMatch("kinematic|no-gravity", Game.Line(flying, "PropaneTank"));
-        Assert.True(Pos(Game.Line(flying, "PropaneTank"))[1] > 0f);
+        Assert.True(Game.Pos(Game.Line(flying, "PropaneTank"))[1] > 0f);
         Assert.Contains("emission=on", Game.Line(flying, "Thruster"));
         Assert.Contains(flying, l => l.StartsWith("  thruster_loop following Thruster"));
         var spent = Game.Show(output, 1);
         Assert.Contains("kinematic", Game.Line(spent, "PropaneTank"));
-        Assert.InRange(Pos(Game.Line(spent, "PropaneTank"))[1], 15f, 30f);
+        Assert.InRange(Game.Pos(Game.Line(spent, "PropaneTank"))[1], 15f, 30f);
         Assert.DoesNotContain(spent, l => l.Contains("thruster_loop"));
         var exploded = Game.Show(output, 2);
         Assert.DoesNotContain(exploded, l => l.Contains("material=PropaneTank"));
@@ -58,7 +50,7 @@ public class WorldTests
             run 250
             show");
         var lit = Game.Show(output, 0);
-        if (lit.Contains("  explosion global")) Assert.Equal(new[] { 3f, 0f, 3f }, Pos(Game.Line(lit, "PropaneTank")));
+        if (lit.Contains("  explosion global")) Assert.Equal(new[] { 3f, 0f, 3f }, Game.Pos(Game.Line(lit, "PropaneTank")));
         else Assert.Contains(lit, l => l.StartsWith("  thruster_loop"));
         Assert.Equal("", Game.Line(Game.Show(output, 1), "PropaneTank"));
     }
@@ -78,7 +70,7 @@ public class WorldTests
             run 1
             show");
         var old = Game.Show(output, 0);
-        Assert.True(Pos(Game.Line(old, "Box"))[0] < -2.5f);
+        Assert.True(Game.Pos(Game.Line(old, "Box"))[0] < -2.5f);
         Assert.InRange(Hp(old), 900f, 999f);
         Assert.EndsWith("| FlammableBehavior", Game.Line(old, "Crate"));
         Assert.Contains("  explosion global", old);
@@ -120,7 +112,7 @@ public class WorldTests
         Assert.Equal(new[] { 2, 2 }, new[] { Fires(burning), Fires(burning, "Large") });
         Assert.All(burning.Where(l => l.Contains("| FireBehavior")), l => Assert.Matches(@"\((4\.75|5\.25), 0\.80, (2\.75|3\.25)\)", l));
         Assert.Contains("pooled=0", Game.Line(burning, "ObjectPool"));
-        Assert.Equal(new[] { "= true" }, Answers(output));
+        Assert.Equal(new[] { "= true" }, Game.Answers(output));
         var cooled = Game.Show(output, 1);
         Assert.Equal(0, Fires(cooled) + Fires(cooled, "Large"));
         Assert.Matches("pooled=[4-9]", Game.Line(cooled, "ObjectPool"));
@@ -155,7 +147,7 @@ public class WorldTests
             run 1
             show");
         Assert.Equal(999f, Hp(Game.Show(output, 0)));
-        Assert.Equal(new[] { "= false", "= true" }, Answers(output));
+        Assert.Equal(new[] { "= false", "= true" }, Game.Answers(output));
         Assert.Equal("", Game.Line(Game.Show(output, 1), "Crate"));
     }
 
@@ -190,17 +182,17 @@ public class WorldTests
     public void CarTakesItsCentreOfMassFromTheMarkerAndWheelsFollowTheirColliders()
     {
         var output = Game.Run("show Car\nrun 1\nshow Car\ncall Car get_centerOfMass");
-        Assert.Equal(new[] { "= (0.00, 0.40, 0.00)" }, Answers(output));
-        Assert.Equal(0.30f, Pos(Game.Line(Game.Show(output, 0), "WheelFrontLeft"))[1]);
+        Assert.Equal(new[] { "= (0.00, 0.40, 0.00)" }, Game.Answers(output));
+        Assert.Equal(0.30f, Game.Pos(Game.Line(Game.Show(output, 0), "WheelFrontLeft"))[1]);
         var after = Game.Show(output, 1);
         foreach (var wheel in new[] { "FrontLeft", "FrontRight", "RearLeft", "RearRight" })
-            Assert.Equal(Pos(Game.Line(after, "WheelCollider" + wheel)), Pos(Game.Line(after, "Wheel" + wheel)));
+            Assert.Equal(Game.Pos(Game.Line(after, "WheelCollider" + wheel)), Game.Pos(Game.Line(after, "Wheel" + wheel)));
     }
 
     [Fact]
     public void MillTurnsAboutItsAxisAtTwoAndAHalfToSevenAndAHalfDegreesASecond()
     {
-        var euler = Pos(Answers(Game.Run("run 100\ncall Blades get_localEulerAngles"))[0]);
+        var euler = Game.Pos(Game.Answers(Game.Run("run 100\ncall Blades get_localEulerAngles"))[0]);
         Assert.Equal(new[] { 0f, 0f }, euler.Take(2));
         Assert.InRange(360f - euler[2], 2.5f * 2f, 7.5f * 2f);
     }
