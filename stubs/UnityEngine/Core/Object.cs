@@ -13,8 +13,7 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            bool aNull = a is null || a.IsDestroyed, bNull = b is null || b.IsDestroyed;
-            if (aNull || bNull) return aNull && bNull;
+            if (a is null || b is null) return (a is null || a.IsDestroyed) && (b is null || b.IsDestroyed);
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);

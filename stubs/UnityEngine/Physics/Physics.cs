@@ -200,14 +200,15 @@ namespace UnityEngine
             var now = new HashSet<(Collider, Collider)>();
             foreach (var trigger in colliders.Where(c => c.isTrigger))
                 foreach (var other in colliders)
-                    if (other != trigger && other.gameObject != trigger.gameObject && trigger.bounds.Intersects(other.bounds))
+                    if (other != trigger && other.gameObject != trigger.gameObject && !now.Contains((other, trigger))
+                        && trigger.bounds.Intersects(other.bounds))
                         now.Add((trigger, other));
             foreach (var (trigger, other) in now)
             {
                 if (trigger.IsDestroyed || other.IsDestroyed) continue;
                 var message = Touching.Contains((trigger, other)) ? "OnTriggerStay" : "OnTriggerEnter";
-                foreach (var mb in trigger.GetComponents<MonoBehaviour>()) if (mb.OnEnableCalled) Lifecycle.Send(mb, message, other);
-                foreach (var mb in other.GetComponents<MonoBehaviour>()) if (mb.OnEnableCalled) Lifecycle.Send(mb, message, trigger);
+                foreach (var mb in trigger.GetComponents<MonoBehaviour>()) if (mb.Awoken) Lifecycle.Send(mb, message, other);
+                foreach (var mb in other.GetComponents<MonoBehaviour>()) if (mb.Awoken) Lifecycle.Send(mb, message, trigger);
             }
             Touching.Clear();
             Touching.UnionWith(now);
