@@ -142,4 +142,33 @@ public class InventoryTests
         // The lit copy burns out and is destroyed; the frozen one stays.
         Assert.Single(Game.Show(output, 4), l => l.TrimStart().StartsWith("Cake(Clone) ("));
     }
+
+    [Fact]
+    public void PlaceholderIsNotLitByAFireButTheCakeSpawnedIntoItIs()
+    {
+        var output = Game.Run(@"
+            run 1
+            set <Mouse>/delta 59 -5
+            run 1
+            set <Keyboard>/wasd 0 1
+            run 35
+            set <Keyboard>/wasd 0 0
+            press <Keyboard>/i
+            run 1
+            release <Keyboard>/i
+            run 1
+            call CakesGrid/InventoryItemSlot(Clone) OnClick
+            run 1
+            call Crate ApplyFireForce 2000
+            run 20
+            call ""Cake(Clone) - SpawnPlaceholder/Fuse"" get_IsIgnited
+            press <Mouse>/leftButton
+            run 1
+            release <Mouse>/leftButton
+            run 5
+            call FireworksManager/Cake(Clone)/Fuse get_IsIgnited
+            call ""Cake(Clone) - SpawnPlaceholder/Fuse"" get_IsIgnited");
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(new[] { "= false", "= true", "= false" }, Game.Answers(output));
+    }
 }

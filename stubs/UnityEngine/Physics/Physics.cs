@@ -168,6 +168,14 @@ namespace UnityEngine
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> Touching = new HashSet<(Collider, Collider)>();
+        // The project's layer-collision settings: pairs of layers that do not touch.
+        static readonly HashSet<(int, int)> IgnoredLayers = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) IgnoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
+            else IgnoredLayers.ExceptWith(new[] { (layer1, layer2), (layer2, layer1) });
+        }
 
         static IEnumerable<Collider> Colliders() =>
             EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.Live);
@@ -201,6 +209,7 @@ namespace UnityEngine
             foreach (var trigger in colliders.Where(c => c.isTrigger))
                 foreach (var other in colliders)
                     if (other != trigger && other.gameObject != trigger.gameObject && !now.Contains((other, trigger))
+                        && !IgnoredLayers.Contains((trigger.gameObject.layer, other.gameObject.layer))
                         && trigger.bounds.Intersects(other.bounds))
                         now.Add((trigger, other));
             foreach (var (trigger, other) in now)
