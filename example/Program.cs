@@ -143,9 +143,7 @@ public static class Program
         if (type == typeof(string)) return s;
         if (type == typeof(int)) return int.Parse(s, Inv);
         if (type == typeof(float)) return float.Parse(s, Inv);
-        if (type == typeof(double)) return double.Parse(s, Inv);
         if (type == typeof(bool)) return bool.Parse(s);
-        if (type.IsEnum) return Enum.Parse(type, s, true);
         throw new ArgumentException($"cannot pass '{s}' as {type.Name}");
     }
 }

@@ -8,7 +8,7 @@ public class DefaultControls
 
     public class PlayerActions
     {
-        readonly InputActionMap m_Map = new InputActionMap("Player");
+        readonly InputActionMap m_Map = new InputActionMap();
         public InputAction Movement { get; }
         public InputAction Look { get; }
         public InputAction Running { get; }
@@ -48,7 +48,7 @@ public class DefaultControls
 
     public class UIActions
     {
-        readonly InputActionMap m_Map = new InputActionMap("UI");
+        readonly InputActionMap m_Map = new InputActionMap();
         public InputAction HideHUD { get; }
         public InputAction Back { get; }
 

@@ -1,20 +1,10 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class CarryTests
 {
-    // The numbers of the first "(x, y, z)" after the marker on a line ("Box (" for the position, "velocity=(").
-    static float[] Vec(string line, string marker)
-    {
-        var m = Regex.Match(line.Substring(line.IndexOf(marker) + marker.Length - 1), @"\(([^)]*)\)");
-        return m.Groups[1].Value.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-    }
-
-    static float Speed(string line) => MathF.Sqrt(Vec(line, "velocity=(").Sum(v => v * v));
-
     [Fact]
     public void HandPicksUpCarriesDropsAndThrowsHarderTheLongerItIsCharged()
     {
@@ -53,7 +43,7 @@ public class CarryTests
         Assert.Contains("impact_wood at (-2.5,", string.Join("\n", picked));
 
         // Turned to face +z: the box is held 3 m out along the view (camera y 1.6, 20 degrees down).
-        var held = Vec(Game.Line(Game.Show(output, 1), "Box"), "Box (");
+        var held = Game.Pos(Game.Line(Game.Show(output, 1), "Box"));
         Assert.InRange(held[0], -0.05f, 0.05f);
         Assert.InRange(held[1], 0.5f, 0.65f);
         Assert.InRange(held[2], 2.75f, 2.9f);
@@ -67,8 +57,8 @@ public class CarryTests
         // and down along the view (a quick release gives 2.5).
         var thrown = Game.Line(Game.Show(output, 3), "Box");
         Assert.DoesNotContain("no-gravity", thrown);
-        Assert.InRange(Speed(thrown), 12.3f, 12.7f);
-        Assert.True(Vec(thrown, "velocity=(")[2] > 11f, thrown);
+        Assert.InRange(MathF.Sqrt(Game.Pos(thrown, "velocity=").Sum(v => v * v)), 12.3f, 12.7f);
+        Assert.True(Game.Pos(thrown, "velocity=")[2] > 11f, thrown);
         Assert.Contains("| ActionTool", Game.Line(Game.Show(output, 3), "ActionTool"));
     }
 
@@ -127,18 +117,18 @@ public class CarryTests
         Assert.Contains("laser_on at", text);
 
         // Turned 20 right and 10 up: it leaves the ground and comes along.
-        var lifted = Vec(Game.Line(Game.Show(output, 1), "Box"), "Box (");
+        var lifted = Game.Pos(Game.Line(Game.Show(output, 1), "Box"));
         Assert.True(lifted[1] > 0.4f && lifted[0] > -2f, string.Join(",", lifted));
 
         // Interact + mouse: the camera stays (yaw 337), the box turns away from the 20 it followed to.
         Assert.Contains("rotation-locked", Game.Line(Game.Show(output, 2), "Player"));
-        var angles = Regex.Matches(output, @"= \(0\.00, ([\d.]+), 0\.00\)").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+        var angles = Game.Answers(output).Select(a => Game.Pos(a)[1]).ToArray();
         Assert.Equal(337f, angles[0]);
         Assert.InRange(angles[1], 345f, 355f);
         Assert.Equal(270f, angles[2]);
 
         // Scrolling pushes it farther from the player.
-        float Far(int n) { var p = Vec(Game.Line(Game.Show(output, n), "Box"), "Box ("); return MathF.Sqrt(p[0] * p[0] + p[2] * p[2]); }
+        float Far(int n) { var p = Game.Pos(Game.Line(Game.Show(output, n), "Box")); return MathF.Sqrt(p[0] * p[0] + p[2] * p[2]); }
         Assert.True(Far(4) > Far(3) + 0.2f);
 
         var frozen = Game.Show(output, 5);
@@ -151,7 +141,7 @@ public class CarryTests
         // Grabbed again and let go: no longer kinematic, it falls.
         var fell = Game.Line(Game.Show(output, 6), "Box");
         Assert.DoesNotContain("kinematic", fell);
-        Assert.True(Vec(fell, "velocity=(")[1] < -0.2f, fell);
+        Assert.True(Game.Pos(fell, "velocity=")[1] < -0.2f, fell);
     }
 
     [Fact]

@@ -12,7 +12,6 @@ public class FuseLinkTests
     static string Click(string button) => $"press <Mouse>/{button}Button\nrun 1\nrelease <Mouse>/{button}Button\nrun 1\n";
 
     static int Count(string[] show, string text) => show.Count(l => l.Contains(text));
-    static float X(string line) => float.Parse(line.Split('(')[1].Split(',')[0], CultureInfo.InvariantCulture);
 
     [Fact]
     public void LinkedCakeLightsWhenTheSparkReachesIt()
@@ -35,15 +34,14 @@ public class FuseLinkTests
         Assert.Contains("material=FuseNormal points=(0.00, 0.30, 2.85) (1.50, 0.30, 2.85)", Game.Line(linked, "FuseConnection(Clone)"));
         Assert.Equal(1, Count(linked, "fuse_connect at (1.5, 0.3, 2.9)"));
 
-        float early = X(Game.Line(Game.Show(output, 1), "SparkA")), later = X(Game.Line(Game.Show(output, 2), "SparkA"));
+        float early = Game.Pos(Game.Line(Game.Show(output, 1), "SparkA"))[0], later = Game.Pos(Game.Line(Game.Show(output, 2), "SparkA"))[0];
         Assert.InRange(early, 0f, 0.3f);
         Assert.InRange(later - early, 0.48f, 0.52f); // 25 frames at 1 m/s
         Assert.Contains($"points=({later.ToString("0.00", CultureInfo.InvariantCulture)}, 0.30, 2.85) (1.50", Game.Line(Game.Show(output, 2), "FuseConnection(Clone)"));
 
         var burnt = Game.Show(output, 3);
         Assert.Equal("", Game.Line(burnt, "FuseConnection(Clone)"));
-        var cakeB = burnt.SkipWhile(l => !l.TrimStart().StartsWith("CakeB ")).ToArray();
-        Assert.Contains("ParticleSystem playing", Game.Line(cakeB, "Fountain"));
+        Assert.Contains("ParticleSystem playing", Game.Line(Game.Under(burnt, "CakeB"), "Fountain"));
     }
 
     [Fact]

@@ -35,11 +35,20 @@ public static class Game
     public static string Line(string[] show, string objectName) =>
         show.FirstOrDefault(l => l.TrimStart().StartsWith(objectName + " ")) ?? "";
 
-    /// <summary>The world position at the start of a show line: "Name (x, y, z) | ...".</summary>
-    public static float[] Pos(string line)
+    /// <summary>The numbers in the first "(...)" after the marker: by default the world position of a show line
+    /// "Name (x, y, z) | ..." or an answer "= (x, y, z)"; after "velocity=" the velocity.</summary>
+    public static float[] Pos(string line, string marker = " ")
     {
-        var start = line.IndexOf('(') + 1;
-        return line.Substring(start, line.IndexOf(')') - start).Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+        var start = line.IndexOf(marker + "(") + marker.Length + 1;
+        return line.Substring(start, line.IndexOf(')', start) - start).Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+    }
+
+    /// <summary>The lines under the named one, indented deeper: an object's subtree, or the sounds under "sounds:".</summary>
+    public static string[] Under(string[] show, string name)
+    {
+        var start = System.Array.FindIndex(show, l => (l.TrimStart() + " ").StartsWith(name + " "));
+        int Indent(string l) => l.Length - l.TrimStart().Length;
+        return show.Skip(start + 1).TakeWhile(l => Indent(l) > Indent(show[start])).ToArray();
     }
 
     /// <summary>The "= value" lines that the script's calls printed, in order.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Xunit;
 
 public class IgniteTests
@@ -109,7 +108,7 @@ public class IgniteTests
         Assert.Equal(new[] { "= true", "= true" }, Game.Answers(output));
         var burning = Game.Show(output, 0);
         foreach (var cake in new[] { "CakeA", "CakeB" })
-            Assert.Contains("playing alive", burning.SkipWhile(l => !l.Contains(cake + " ")).First(l => l.Contains("Fountain")));
+            Assert.Contains("playing alive", Game.Line(Game.Under(burning, cake), "Fountain"));
         var after = Game.Show(output, 1);
         Assert.Equal("", Game.Line(after, "CakeA"));
         Assert.Equal("", Game.Line(after, "CakeB"));

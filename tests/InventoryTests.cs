@@ -1,17 +1,8 @@
-using System;
-using System.Globalization;
 using System.Linq;
 using Xunit;
 
 public class InventoryTests
 {
-    // The first line named `child` after the line named `parent`.
-    static string After(string[] show, string parent, string child) =>
-        show.SkipWhile(l => !l.TrimStart().StartsWith(parent + " ")).Skip(1).FirstOrDefault(l => l.TrimStart().StartsWith(child + " ")) ?? "";
-
-    static float VelocityX(string line) =>
-        float.Parse(line.Split("velocity=(")[1].Split(',')[0], CultureInfo.InvariantCulture);
-
     [Fact]
     public void InventoryKeyOpensTheGridsAndClosesThemAgain()
     {
@@ -45,7 +36,7 @@ public class InventoryTests
         Assert.StartsWith("Player (0.00, 0.00, 1.00)", Game.Line(open, "Player").TrimStart());
         Assert.Matches(@"IgniteTool \(0\.2\d, 1\.35, 1\.50\)", Game.Line(open, "IgniteTool"));
         // One slot per item of its folder, with name and icon; empty folders give empty grids.
-        var grids = open.SkipWhile(l => !l.Contains("RocketsGrid")).TakeWhile(l => !l.Contains("ToolMenuCanvas")).Select(l => l.Trim()).ToArray();
+        var grids = Game.Under(open, "InventoryPanel").Select(l => l.Trim()).ToArray();
         Assert.StartsWith("CakesGrid", grids[1]);
         Assert.StartsWith("InventoryItemSlot(Clone)", grids[2]);
         Assert.Contains("sprite=CometCakeIcon", grids[3]);
@@ -113,16 +104,16 @@ public class InventoryTests
         var placeholder = Game.Line(held, "Cake(Clone) - SpawnPlaceholder");
         Assert.StartsWith("Cake(Clone) - SpawnPlaceholder (0.25, 1.35, 2.50)", placeholder);
         Assert.Contains("no-gravity", placeholder);
-        Assert.Contains("material=SpawnPlaceholder", After(held, "Cake(Clone) - SpawnPlaceholder", "Body"));
+        Assert.Contains("material=SpawnPlaceholder", Game.Line(Game.Under(held, "Cake(Clone) - SpawnPlaceholder"), "Body"));
         // 2 % larger: the fuse sits 0.306 above the base instead of 0.3.
-        Assert.Contains("Fuse (0.25, 1.66,", After(held, "Cake(Clone) - SpawnPlaceholder", "Fuse"));
+        Assert.Contains("Fuse (0.25, 1.66,", Game.Line(Game.Under(held, "Cake(Clone) - SpawnPlaceholder"), "Fuse"));
         Assert.DoesNotContain(held, l => l.TrimStart().StartsWith("Cake(Clone) ("));
 
         // Primary: a loose copy under FireworksManager that carries the placeholder's swing to the right.
         var loose = Game.Show(output, 1);
-        var copy = After(loose, "FireworksManager", "Cake(Clone)");
+        var copy = Game.Line(Game.Under(loose, "FireworksManager"), "Cake(Clone)");
         Assert.DoesNotContain("kinematic", copy);
-        Assert.InRange(VelocityX(copy), 15f, 30f);
+        Assert.InRange(Game.Pos(copy, "velocity=")[0], 15f, 30f);
         Assert.Contains("spawn at (", string.Join("\n", loose));
 
         // Secondary: a frozen copy that stays where the placeholder was.
@@ -137,7 +128,7 @@ public class InventoryTests
         Assert.Equal("", Game.Line(after, "SpawnTool"));
         Assert.Contains("| HandTool", Game.Line(after, "HandTool"));
         Assert.DoesNotContain("text=\"Spawn", text);
-        Assert.Contains("playing", After(after, "Cake(Clone)", "Fountain"));
+        Assert.Contains("playing", Game.Line(Game.Under(after, "Cake(Clone)"), "Fountain"));
 
         // The lit copy burns out and is destroyed; the frozen one stays.
         Assert.Single(Game.Show(output, 4), l => l.TrimStart().StartsWith("Cake(Clone) ("));

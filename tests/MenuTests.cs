@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -10,8 +9,6 @@ public class MenuTests
     static string Text(string[] show) => string.Join("\n", show);
     static string[] Labels(string[] show) =>
         show.Where(l => l.TrimStart().StartsWith("Label ")).Select(l => l.Split("text=")[1]).ToArray();
-    // The line after the named one (a child such as a tab's highlight or an item's icon).
-    static string After(string[] show, string name, int back = 0) => show[Array.FindIndex(show, l => l.Contains(name)) + 1 - back];
 
     [Fact]
     public void ToolMenuKeyOpensMenuShowsHoverTooltipEquipsSlotsAndCloses()
@@ -75,8 +72,8 @@ public class MenuTests
         var rotating = Game.Show(output, 0);
         Assert.Equal(new[] { "\"Freeze\"", "\"Inventory\"", "\"Push / pull\"", "\"Rotate object\"", "\"Snap rotation\"",
             "\"Tool menu\"", "\"Turn on flashlight\"" }, Labels(rotating));
-        Assert.Contains("Icon1 (0.00, 0.00, 0.00) | Image sprite=E", After(rotating, "\"Snap rotation\"", 3));
-        Assert.Contains("Icon2 (0.00, 0.00, 0.00) | Image sprite=Ctrl", After(rotating, "\"Snap rotation\"", 2));
+        Assert.Contains("Icon1 (0.00, 0.00, 0.00) | Image sprite=E\n      Icon2 (0.00, 0.00, 0.00) | Image sprite=Ctrl\n" +
+            "      Label (0.00, 0.00, 0.00) | TextMeshProUGUI text=\"Snap rotation\"", Text(rotating));
         Assert.Equal(8, rotating.Count(l => l.Contains("| Image sprite=")));
 
         var released = Labels(Game.Show(output, 1));
@@ -148,11 +145,11 @@ public class MenuTests
         var clicked = Game.Show(output, 1);
         Assert.Contains("SettingUIManager", Game.Line(start, "SettingsPage"));
         Assert.Equal("", Game.Line(start, "ControlsPage"));
-        Assert.Contains("Highlight", After(start, "SettingsTab"));
+        Assert.NotEqual("", Game.Line(Game.Under(start, "SettingsTab"), "Highlight"));
         Assert.Equal("", Game.Line(clicked, "SettingsPage"));
         Assert.Equal("", Game.Line(clicked, "AboutPage"));
-        Assert.Contains("ControlsText", After(clicked, "ControlsPage"));
-        Assert.Contains("Highlight", After(clicked, "ControlsTab"));
+        Assert.NotEqual("", Game.Line(Game.Under(clicked, "ControlsPage"), "ControlsText"));
+        Assert.NotEqual("", Game.Line(Game.Under(clicked, "ControlsTab"), "Highlight"));
         Assert.All(new[] { start, clicked }, show => Assert.Single(show, l => l.Contains("Highlight")));
     }
 

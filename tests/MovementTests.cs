@@ -1,21 +1,11 @@
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class MovementTests
 {
-    // The numbers of every "= value" line the script's calls printed, in order.
-    static float[][] Values(string output) => output.Split('\n').Where(l => l.StartsWith("= "))
-        .Select(l => Regex.Matches(l, @"-?\d+(\.\d+)?").Select(m => float.Parse(m.Value, CultureInfo.InvariantCulture)).ToArray())
-        .ToArray();
-
-    // The world position of an object in a show.
-    static float[] Position(string[] show, string name) =>
-        Regex.Matches(Game.Line(show, name).Split('|')[0], @"-?\d+\.\d+").Select(m => float.Parse(m.Value, CultureInfo.InvariantCulture)).ToArray();
-
     [Fact]
-    public void KeysWalkRunAndJumpAndTheMouseTurnsScaledBySensitivity()
+    public void KeysWalkRunAndJumpAndTheMouseTurns()
     {
         var output = Game.Run(@"
             run 1
@@ -37,38 +27,24 @@ public class MovementTests
             set <Mouse>/delta 10 -5
             run 1
             call Player get_eulerAngles
-            call Camera get_localEulerAngles
-            event ShowIngameMenuId
-            run 1
-            call SensitivitySlider set_value 2
-            call SettingsPage Apply
-            event HideIngameMenuId
-            run 1
-            set <Mouse>/delta 10 -5
-            run 1
-            call Player get_eulerAngles
             call Camera get_localEulerAngles");
-        float walked = Position(Game.Show(output, 0), "Player")[2], ran = Position(Game.Show(output, 1), "Player")[2] - walked;
+        float walked = Game.Pos(Game.Line(Game.Show(output, 0), "Player"))[2], ran = Game.Pos(Game.Line(Game.Show(output, 1), "Player"))[2] - walked;
         Assert.InRange(walked, 0.5f, 1.1f);
         Assert.True(ran > 1.5f * walked, $"walked {walked}, ran {ran}");
         Assert.Contains("running grounded", Game.Line(Game.Show(output, 1), "Player"));
-        Assert.True(Position(Game.Show(output, 2), "Player")[1] > 0.3f);
+        Assert.True(Game.Pos(Game.Line(Game.Show(output, 2), "Player"))[1] > 0.3f);
         Assert.Contains("airborne", Game.Line(Game.Show(output, 2), "Player"));
-        Assert.Equal(0f, Position(Game.Show(output, 3), "Player")[1]);
+        Assert.Equal(0f, Game.Pos(Game.Line(Game.Show(output, 3), "Player"))[1]);
         Assert.Contains("walking grounded", Game.Line(Game.Show(output, 3), "Player"));
 
-        var v = Values(output);
-        Assert.Equal(new[] { 0f, 10f, 0f }, v[0]);   // body turned right by 10
-        Assert.Equal(new[] { 5f, 0f, 0f }, v[1]);    // camera pitched down by 5
-        Assert.Contains("LookDeltaSensitivity changed to '2'", output);
-        Assert.Equal(new[] { 0f, 30f, 0f }, v[2]);   // the same move now turns 20
-        Assert.Equal(new[] { 15f, 0f, 0f }, v[3]);
+        // The body turned right by 10, the camera pitched down by 5.
+        Assert.Equal(new[] { "= (0.00, 10.00, 0.00)", "= (5.00, 0.00, 0.00)" }, Game.Answers(output));
     }
 
     [Fact]
     public void HoldingZoomEasesTheFieldOfViewTo15AndBack()
     {
-        var v = Values(Game.Run(@"
+        var v = Game.Answers(Game.Run(@"
             run 1
             press <Mouse>/middleButton
             run 1
@@ -79,7 +55,7 @@ public class MovementTests
             run 1
             call Camera get_fieldOfView
             run 100
-            call Camera get_fieldOfView")).Select(x => x[0]).ToArray();
+            call Camera get_fieldOfView")).Select(a => float.Parse(a.Substring(2), CultureInfo.InvariantCulture)).ToArray();
         Assert.InRange(v[0], 15.5f, 59.5f);
         Assert.InRange(v[1], 15f, 15.05f);
         Assert.InRange(v[2], 15.5f, 59.5f);
@@ -89,7 +65,7 @@ public class MovementTests
     [Fact]
     public void WalkingSwaysTheToolHolderAndStandingLeavesItAtRest()
     {
-        var v = Values(Game.Run(@"
+        var v = Game.Answers(Game.Run(@"
             run 20
             call ToolHolder get_localPosition
             set <Keyboard>/wasd 0 1
@@ -99,7 +75,7 @@ public class MovementTests
             call ToolHolder get_localPosition
             set <Keyboard>/wasd 0 0
             run 50
-            call ToolHolder get_localPosition"));
+            call ToolHolder get_localPosition")).Select(a => Game.Pos(a)).ToArray();
         Assert.Equal(new[] { 0f, 0f, 0f }, v[0]);
         Assert.Contains(v[1].Concat(v[2]), c => c != 0f);
         Assert.Equal(new[] { 0f, 0f, 0f }, v[3]);

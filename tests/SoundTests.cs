@@ -1,11 +1,10 @@
-using System.Linq;
 using Xunit;
 
 public class SoundTests
 {
     // The lines under "sounds:" in the n-th show.
     static string Sounds(string output, int n) =>
-        string.Join("\n", Game.Show(output, n).SkipWhile(l => l != "sounds:").Skip(1).TakeWhile(l => l.StartsWith("  ")));
+        string.Join("\n", Game.Under(Game.Show(output, n), "sounds:"));
 
     [Fact]
     public void GameSoundsPlayWhileTheyLastAndStopWhenAsked()

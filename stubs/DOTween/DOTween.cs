@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum RotateMode { Fast, LocalAxisAdd }
+    public enum RotateMode { LocalAxisAdd }
 
     public class Tween
     {
@@ -94,10 +94,7 @@ namespace DG.Tweening
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
             var s = t.localRotation;
-            if (mode == RotateMode.LocalAxisAdd)
-                return Eased(t, duration, e => t.localRotation = s * Quaternion.Euler(endValue * e));
-            var end = Quaternion.Euler(endValue);
-            return Eased(t, duration, e => t.localRotation = Quaternion.Lerp(s, end, e));
+            return Eased(t, duration, e => t.localRotation = s * Quaternion.Euler(endValue * e));
         }
 
         public static Tweener DOScale(this Transform t, float endValue, float duration)

@@ -13,7 +13,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -62,8 +61,6 @@ namespace UnityEngine
                     .FirstOrDefault(x => x.Name == message);
             return Cache[(type, message)] = m;
         }
-
-        internal static bool Has(MonoBehaviour mb, string message) => Find(mb.GetType(), message) != null;
 
         internal static void Send(MonoBehaviour mb, string message, params object[] args)
         {

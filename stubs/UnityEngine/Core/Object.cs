@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) => EngineLoop.ScheduleDestroy(obj, t);
 
-        public static T Instantiate<T>(T original) where T : Object => Serializer.Instantiate(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Serializer.Instantiate(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Serializer.Instantiate(original, null, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Serializer.Instantiate(original, parent, position, rotation);

@@ -10,12 +10,7 @@ namespace UnityEngine.InputSystem
 
     public class InputAction
     {
-        public struct CallbackContext
-        {
-            internal CallbackContext(InputAction action) { this.action = action; }
-            public InputAction action { get; }
-            public T ReadValue<T>() where T : struct => action.ReadValue<T>();
-        }
+        public struct CallbackContext { }
 
         static readonly List<InputAction> s_Actions = new List<InputAction>();
         static int s_Phase;
@@ -63,7 +58,7 @@ namespace UnityEngine.InputSystem
             m_PerformedPhase = -1;
             if (!m_InProgress) return;
             m_InProgress = false;
-            canceled?.Invoke(new CallbackContext(this));
+            canceled?.Invoke(new CallbackContext());
         }
 
         static void OnInputPhase()
@@ -82,12 +77,12 @@ namespace UnityEngine.InputSystem
             {
                 m_InProgress = true;
                 m_PerformedPhase = s_Phase;
-                performed?.Invoke(new CallbackContext(this));
+                performed?.Invoke(new CallbackContext());
             }
             else if (m_InProgress)
             {
                 m_InProgress = false;
-                canceled?.Invoke(new CallbackContext(this));
+                canceled?.Invoke(new CallbackContext());
             }
         }
     }
@@ -95,9 +90,6 @@ namespace UnityEngine.InputSystem
     public class InputActionMap
     {
         readonly List<InputAction> m_Actions = new List<InputAction>();
-        public InputActionMap(string name = null) { this.name = name; }
-        public string name { get; }
-        public IReadOnlyList<InputAction> actions => m_Actions;
         public InputAction AddAction(string name, InputActionType type = default, string binding = null)
         {
             var a = new InputAction(name, type, binding);

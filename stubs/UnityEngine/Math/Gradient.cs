@@ -25,22 +25,12 @@ namespace UnityEngine
         [SerializeField] GradientColorKey[] _colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         [SerializeField] GradientAlphaKey[] _alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public GradientColorKey[] colorKeys
-        {
-            get => (GradientColorKey[])_colorKeys.Clone();
-            set { _colorKeys = (GradientColorKey[])value.Clone(); Array.Sort(_colorKeys, (p, q) => p.time.CompareTo(q.time)); }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get => (GradientAlphaKey[])_alphaKeys.Clone();
-            set { _alphaKeys = (GradientAlphaKey[])value.Clone(); Array.Sort(_alphaKeys, (p, q) => p.time.CompareTo(q.time)); }
-        }
-
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
+            _colorKeys = (GradientColorKey[])colorKeys.Clone();
+            Array.Sort(_colorKeys, (p, q) => p.time.CompareTo(q.time));
+            _alphaKeys = (GradientAlphaKey[])alphaKeys.Clone();
+            Array.Sort(_alphaKeys, (p, q) => p.time.CompareTo(q.time));
         }
 
         public Color Evaluate(float time)

@@ -72,14 +72,7 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
 
         public Material(string name) { this.name = name; }
-        public Material(Material source) : this(source.name)
-        {
-            foreach (var c in source._colors) _colors[c.Key] = c.Value;
-            foreach (var o in source._offsets) _offsets[o.Key] = o.Value;
-        }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string name, Color value) => _colors[name] = value;
-        public Color GetColor(string name) => _colors.TryGetValue(name, out var c) ? c : Color.white;
         public void SetTextureOffset(int nameID, Vector2 value) => _offsets[Shader.NameOf(nameID)] = value;
         /// <summary>Stand-in only: the material's name and the values set on it.</summary>
         public string Describe() => name + string.Concat(_colors.Select(c => $" {c.Key}={c.Value}")) + string.Concat(_offsets.Select(o => $" {o.Key}.offset={o.Value}"));
