@@ -171,11 +171,7 @@ namespace UnityEngine
         // The project's layer-collision settings: pairs of layers that do not touch.
         static readonly HashSet<(int, int)> IgnoredLayers = new HashSet<(int, int)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) IgnoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
-            else IgnoredLayers.ExceptWith(new[] { (layer1, layer2), (layer2, layer1) });
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
 
         static IEnumerable<Collider> Colliders() =>
             EngineLoop.AllGameObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.Live);
