@@ -64,19 +64,23 @@ public class FlammableBehavior : MonoBehaviour, IFlammable {
 	}
 
 	/// <summary>
-	/// Fires are removed from the list before waiting, so the next Update does not count them
-	/// again. Each fire goes back to the pool only after its particles have died out.
+	/// All the fires are removed from the list and put out before waiting, so the next Update does
+	/// not count them again. Each fire goes back to the pool only after its particles have died out.
 	/// </summary>
 	private IEnumerator StopActiveFires(int numberOfFiresToStop) {
+		var firesToStop = new List<(FireBehavior fire, Coroutine extinguishing)>();
 
 		for (var i = 0; i < numberOfFiresToStop; i++) {
 			var fireToStop = _currentActiveFires.LastOrDefault();
 			if (fireToStop != null) {
 				_currentActiveFires.Remove(fireToStop);
-
-				yield return fireToStop.ExtinguishFire(false);
-				ObjectPool.Instance.PoolObject(fireToStop.gameObject);
+				firesToStop.Add((fireToStop, fireToStop.ExtinguishFire(false)));
 			}
+		}
+
+		foreach (var fireToStop in firesToStop) {
+			yield return fireToStop.extinguishing;
+			ObjectPool.Instance.PoolObject(fireToStop.fire.gameObject);
 		}
 	}
 

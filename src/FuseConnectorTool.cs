@@ -137,11 +137,13 @@ public class FuseConnectorTool : BaseTool
             }
 
             var isAnyFuseConnected = GetFuseConnections(_currentLookingAtFuseConnectionPoint.Fuse).Any();
-            // This only ever shows the detach tooltip; it is hidden again only once nothing is
-            // looked at.
             if (isAnyFuseConnected)
             {
                 DetachConnectedFusesToolTip.Show();
+            }
+            else
+            {
+                DetachConnectedFusesToolTip.Hide();
             }
         }
         else
@@ -198,6 +200,7 @@ public class FuseConnectorTool : BaseTool
             if(_currentLookingAtFuseConnectionPoint != null && _currentSourceFuseConnectionPoint == null)
             {
                 ClearAllFuseConnections(_currentLookingAtFuseConnectionPoint);
+                DetachConnectedFusesToolTip.Hide();
             }
 
             ClearSelection();

@@ -48,7 +48,7 @@ public class ObjectPickup : MonoBehaviour
     private void ValidateIsHoldingObject()
     {
         // The held object could for instance have been destroyed
-        if (_grabbedRigidbody == null)
+        if (IsHoldingObject && _grabbedRigidbody == null)
         {
             Drop();
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -46,9 +47,9 @@ public class PlacementMarker : MonoBehaviour
         {
             // Without a surface within 10 units, the marker falls to height zero below the target.
             var targetPositionFlat = new Vector3(_targetTransform.position.x, 0.0f, _targetTransform.position.z);
-            // RaycastAll returns hits in no guaranteed order, so the first non-target hit is not
-            // always the nearest.
-            var hits = Physics.RaycastAll(_targetTransform.position, Vector3.down, 10.0f, _collisionLayers);
+            // RaycastAll returns hits in no guaranteed order, so they are sorted to take the nearest
+            // non-target hit.
+            var hits = Physics.RaycastAll(_targetTransform.position, Vector3.down, 10.0f, _collisionLayers).OrderBy(hit => hit.distance).ToArray();
             for (int i = 0; i < hits.Length; i++)
             {
                 if (hits[i].transform != _targetTransform)

@@ -94,6 +94,7 @@ public class SettingUIManager : MonoBehaviour
 
     private void RefreshFullscreenToggle()
     {
+        _selectedIsFullscreen = Screen.fullScreen;
         FullscreenToggle.isOn = Screen.fullScreen;
     }
 
@@ -140,8 +141,8 @@ public class SettingUIManager : MonoBehaviour
             }
         }
         Debug.LogError($"Unable to find CurrentResolutionIndex for resolution, '{Screen.currentResolution}'");
-        // -1 means the current size is not in the list; ApplyGraphicsSettings would then index out
-        // of range.
+        // -1 means the current size is not in the list; ApplyGraphicsSettings then keeps the current
+        // size.
         return -1;
     }
 
@@ -208,7 +209,7 @@ public class SettingUIManager : MonoBehaviour
 
     private void ApplyGraphicsSettings()
     {
-        Resolution newResolution = _resolutions[_selectedResolutionIndex];
+        Resolution newResolution = _selectedResolutionIndex < 0 ? Screen.currentResolution : _resolutions[_selectedResolutionIndex];
 
         QualitySettings.SetQualityLevel(_selectedQualityIndex, applyExpensiveChanges: true);
         // Fullscreen always means exclusive fullscreen, never borderless.
@@ -224,7 +225,7 @@ public class SettingUIManager : MonoBehaviour
     private void SetMasterVolumeOnMixer(float volumeAsRawFloat)
     {
         // Converts a linear slider value to decibels: 1 gives 0 dB, 0.5 about -6 dB, 0.1 gives -20
-        // dB. A value of 0 gives Log10 of 0, negative infinity.
-        MasterAudioMixer.SetFloat(_masterVolumeMixerName, Mathf.Log10(volumeAsRawFloat) * 20);
+        // dB. A value of 0 is raised to 0.0001, the mixer's floor of -80 dB.
+        MasterAudioMixer.SetFloat(_masterVolumeMixerName, Mathf.Log10(Mathf.Max(volumeAsRawFloat, 0.0001f)) * 20);
     }
 }

@@ -48,7 +48,6 @@ public class SpawnTool : BaseTool
         if (_toolTip == null)
         {
             Debug.LogError("Missing _toolTip", this);
-            return;
         }
         
         _laserPointer = GetComponent<LaserPointer>();

@@ -135,6 +135,16 @@ public class WorldTests
     }
 
     [Fact]
+    public void CoolingFiresGoOutWithoutRestarting()
+    {
+        // From full heat the count falls 4, 2, 1, 0 while stopped fires are still dying out.
+        var output = Game.Run("run 1\ncall Crate ApplyFireForce 1260" + string.Concat(Enumerable.Repeat("\nrun 1\nshow Crate", 80)));
+        var burning = Enumerable.Range(0, 80).Select(i => Game.Show(output, i).Count(l => l.Contains("ParticleSystem playing"))).ToArray();
+        Assert.Equal(new[] { 4, 2, 1, 0 }, burning.Distinct());
+        Assert.Equal(burning.OrderByDescending(n => n), burning);
+    }
+
+    [Fact]
     public void DestructibleTakesDamageFromTheThresholdUpAndIsDestroyedAtZero()
     {
         var output = Game.Run(@"
