@@ -389,18 +389,18 @@ public class PhysicsTool : BaseTool
 
             float inputValue = InputManager.Instance.Modifier;
             // Scroll is applied only if CheckObjectDistance allows movement in that direction.
-            bool checkied = Mathf.Abs(inputValue) > 0f && CheckObjectDistance(inputValue);
-            if (checkied)
+            bool scrollAllowed = Mathf.Abs(inputValue) > 0f && CheckObjectDistance(inputValue);
+            if (scrollAllowed)
             {
                 _distanceChanged = true;
 
                 // Scroll speed grows with distance: sensitivity * current / max, clamped to [0,
                 // sensitivity]. With 5, 10 and 50 this gives 1. At 50 or more it gives 5. At
                 // distance 0 the division yields infinity and the result is 0.
-                var val = Mathf.Clamp(_scrollWheelSensitivity * (1f / (_maxGrabDistance / _currentGrabDistance)), 0f,
+                var scrollSpeed = Mathf.Clamp(_scrollWheelSensitivity * (1f / (_maxGrabDistance / _currentGrabDistance)), 0f,
                     _scrollWheelSensitivity);
 
-                _scrollWheelInput = PlayerTransform.forward * val * inputValue;
+                _scrollWheelInput = PlayerTransform.forward * scrollSpeed * inputValue;
             }
             else
             {
@@ -614,12 +614,12 @@ public class PhysicsTool : BaseTool
 
         for (int i = 0; i < directions.Count; i++)
         {
-            float num = Vector3.Dot(direction, directions[i]);
+            float dot = Vector3.Dot(direction, directions[i]);
 
-            if (num > checkValue)
+            if (dot > checkValue)
             {
                 resultVector = directions[i];
-                checkValue = num;
+                checkValue = dot;
             }
         }
 
